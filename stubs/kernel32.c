@@ -27,8 +27,6 @@ static char *trim(char *s)
 static int copy_out(const char *value, char *retVal, int size)
 {
     int n = (int)strlen(value);
-    if (size <= 0)
-        return 0;
     if (n > size - 1)
         n = size - 1;
     memcpy(retVal, value, n);
