@@ -48,11 +48,16 @@ namespace windows_media_player播放列表编辑器
         public static string ReadIni(string filePath, string section, string key)
         {
             string def = "";
-            // Values longer than 254 characters are cut to fit the buffer, which keeps room for
-            // the terminating null; a long '#'-separated playlist list would lose its tail.
+            // A value that fills the buffer (size - 1 characters, beside the terminating null) may
+            // have been cut, so the buffer is doubled until the whole value fits; a long
+            // '#'-separated playlist list keeps its tail.
             StringBuilder retVal = new StringBuilder(255);
             int size = 255;
-            GetPrivateProfileString(section, key, def, retVal, size, filePath);
+            while (GetPrivateProfileString(section, key, def, retVal, size, filePath) == size - 1)
+            {
+                size *= 2;
+                retVal = new StringBuilder(size);
+            }
             return retVal.ToString();
         }
 
@@ -68,7 +73,11 @@ namespace windows_media_player播放列表编辑器
         {
             StringBuilder retVal = new StringBuilder(255);
             int size = 255;
-            GetPrivateProfileString(section, key, def, retVal, size, filePath);
+            while (GetPrivateProfileString(section, key, def, retVal, size, filePath) == size - 1)
+            {
+                size *= 2;
+                retVal = new StringBuilder(size);
+            }
             return retVal.ToString();
         }
 

@@ -152,13 +152,16 @@ namespace windows_media_player播放列表编辑器.Tests
         public void ReadIniFollowsTheProfileRules()
         {
             string ini = Path.Combine(work, "rules.ini");
-            File.WriteAllText(ini, "[other]\nkey=wrong\n[ Section ]\r\n  KEY =  value with spaces  \r\nlong=abcdefgh\n");
+            string many = string.Join("#", Enumerable.Range(0, 60).Select(n => "Playlist" + n));
+            File.WriteAllText(ini, "[other]\nkey=wrong\n[ Section ]\r\n  KEY =  value with spaces  \r\nlong=abcdefgh\nmany=" + many + "\n");
 
             Assert.Equal("value with spaces", INI.ReadIni(ini, "section", "key"));
             Assert.Equal("fallback", INI.ReadIni(ini, "section", "missing", "fallback"));
             Assert.Equal("fallback", INI.ReadIni(ini, "nosuch", "key", "fallback"));
             Assert.Equal("", INI.ReadIni(Path.Combine(work, "none.ini"), "section", "key"));
             Assert.Equal("abc", INI.ReadIni(ini, "section", "long", "", new StringBuilder(4), 4));
+            Assert.Equal(many, INI.ReadIni(ini, "section", "many"));
+            Assert.Equal(many, INI.ReadIni(ini, "section", "many", ""));
         }
     }
 }
