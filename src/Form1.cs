@@ -74,9 +74,9 @@ namespace windows_media_player播放列表编辑器
 
             //写LOG
 
-            StreamWriter logstreamwriter = new StreamWriter(File.Open("LOG.txt", FileMode.Append));
+            using StreamWriter logstreamwriter = new StreamWriter(File.Open("LOG.txt", FileMode.Append));
             // The log is opened in append mode, so it grows across runs; the blank line and row of
-            // # mark where this run starts.
+            // # mark where this run starts. using closes it also when a playlist fails part way.
             logstreamwriter.WriteLine(" ");
             logstreamwriter.WriteLine("#######################################################");
             //写LOG--结束

@@ -149,6 +149,20 @@ namespace windows_media_player播放列表编辑器.Tests
         }
 
         [Fact]
+        public void StartClosesTheLogWhenAPlaylistIsMissing()
+        {
+            File.WriteAllText("config.ini", "[Extension_Name]\nExtension_Name=.mp3\n[playlist]\nplaylist=Gone\n"
+                + "[playlistpath]\nGone=" + Path.Combine(work, "Gone.wpl") + "\n");
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Assert.Throws<FileNotFoundException>(() => ButtonOf(form, "button2").PerformClick());
+            }
+
+            Assert.Contains("#####", File.ReadAllText("LOG.txt"));
+        }
+
+        [Fact]
         public void ReadIniFollowsTheProfileRules()
         {
             string ini = Path.Combine(work, "rules.ini");
