@@ -19,7 +19,8 @@ namespace windows_media_player播放列表编辑器
         private string[] 有效歌曲扩展名;
         /// <summary>
         /// Per-playlist working lists. They are fields, so they keep their contents between loop
-        /// passes and between clicks; they are emptied at the end of each playlist pass.
+        /// passes and between clicks; they are emptied at the end of each playlist pass and at the
+        /// start of each click.
         /// </summary>
         List<string> soundlist = new List<string>() { };//歌曲列表
         List<string> foldersoundlist = new List<string>() { };//文件夹中的歌曲
@@ -27,7 +28,7 @@ namespace windows_media_player播放列表编辑器
         List<string> newsoundfile = new List<string>() { };//文件不在wpl的歌曲
         /// <summary>
         /// Combined lists for the ALL playlist. The folder lists grow across every playlist's
-        /// folder and are emptied only after the ALL step.
+        /// folder and are emptied after the ALL step and at the start of each click.
         /// </summary>
         List<string> ALLsoundlist = new List<string>(); //歌曲列表
         List<string> ALLfoldersoundlist = new List<string>() { };//文件夹中的歌曲
@@ -50,7 +51,9 @@ namespace windows_media_player播放列表编辑器
         /// </summary>
         private void button2_Click(object sender, EventArgs e)
         {
-
+            // A click that failed part way left its names in the lists; start from empty ones.
+            soundlist.Clear(); foldersoundlist.Clear(); soundfilenotexist.Clear(); newsoundfile.Clear();
+            ALLsoundlist.Clear(); ALLfoldersoundlist.Clear(); ALLfoldersoundlistincludepath.Clear(); ALLsoundfilenotexist.Clear(); ALLnewsoundfile.Clear();
 
 
 
