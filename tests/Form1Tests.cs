@@ -36,13 +36,16 @@ namespace windows_media_player播放列表编辑器.Tests
             return (Button)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }
 
-        /// <summary>Clicks a button of a shown Form1; Mono cannot shell-open the file that ends the job.</summary>
-        private static Win32Exception Click(string name)
+        /// <summary>
+        /// Clicks a button of a shown Form1 and returns what ended the job: a Win32Exception when it
+        /// got to the end, as Mono cannot shell-open the file that it opens last.
+        /// </summary>
+        private static T Click<T>(string name) where T : Exception
         {
             using (Form1 form = new Form1())
             {
                 form.Show();
-                return Assert.Throws<Win32Exception>(() => ButtonOf(form, name).PerformClick());
+                return Assert.Throws<T>(() => ButtonOf(form, name).PerformClick());
             }
         }
 
@@ -97,7 +100,7 @@ namespace windows_media_player播放列表编辑器.Tests
         {
             File.WriteAllText("config.ini", "");
             // 5: Mono found config.ini in the working folder but cannot shell-open it (2 would be a missing file).
-            Assert.Equal(5, Click("button1").NativeErrorCode);
+            Assert.Equal(5, Click<Win32Exception>("button1").NativeErrorCode);
         }
 
         [Fact]
@@ -113,7 +116,7 @@ namespace windows_media_player播放列表编辑器.Tests
                 + "[playlistpath]\n流行=" + popList + "\nRock=" + rockList + "\n"
                 + "[musicfolder]\n流行=" + pop + "\nRock=" + rock + "\n[all]\nALL=" + allList + "\n");
 
-            Click("button2");
+            Click<Win32Exception>("button2");
 
             Assert.Equal(new[] { @"D:\Music\a.mp3", pop + @"\b.wma" }, Sources(popList));
             Assert.Equal("2", ItemCount(popList));
@@ -139,7 +142,7 @@ namespace windows_media_player播放列表编辑器.Tests
             File.WriteAllText("config.ini", "[Extension_Name]\nExtension_Name=.mp3\n[playlist]\nplaylist=Pop\n"
                 + "[playlistpath]\nPop=" + popList + "\n[musicfolder]\nPop=" + pop + "\n[all]\nALL=\n");
 
-            Click("button2");
+            Click<Win32Exception>("button2");
 
             Assert.Equal(new[] { @"D:\Music\a.mp3" }, Sources(popList));
             Assert.Equal(allBefore, File.ReadAllText(allList));
@@ -153,11 +156,7 @@ namespace windows_media_player播放列表编辑器.Tests
         {
             File.WriteAllText("config.ini", "[Extension_Name]\nExtension_Name=.mp3\n[playlist]\nplaylist=Gone\n"
                 + "[playlistpath]\nGone=" + Path.Combine(work, "Gone.wpl") + "\n");
-            using (Form1 form = new Form1())
-            {
-                form.Show();
-                Assert.Throws<FileNotFoundException>(() => ButtonOf(form, "button2").PerformClick());
-            }
+            Click<FileNotFoundException>("button2");
 
             Assert.Contains("#####", File.ReadAllText("LOG.txt"));
         }
