@@ -108,10 +108,10 @@ namespace windows_media_player播放列表编辑器
                         // child to XmlElement, so a comment or text node there throws.
                         foreach (XmlElement node2 in node.FirstChild)
                         {
-                            string a = node2.GetAttribute("src");
+                            string src = node2.GetAttribute("src");
                             // Only the file name is compared, e.g. "D:\Music\a.mp3" gives "a.mp3".
                             // With no backslash, LastIndexOf gives -1 and the whole value is kept.
-                            string soundfilename = a.Substring(a.LastIndexOf('\\') + 1);
+                            string soundfilename = src.Substring(src.LastIndexOf('\\') + 1);
                             soundlist.Add(soundfilename);
                         }
                     }
@@ -227,8 +227,8 @@ namespace windows_media_player播放列表编辑器
                         List<XmlNode> WaitRemoveList = new List<XmlNode>();
                         foreach (XmlNode NodeMedia in NodeBody)
                         {
-                            string a = ((XmlElement)NodeMedia).GetAttribute("src");
-                            string soundfilename = a.Substring(a.LastIndexOf('\\') + 1);
+                            string src = ((XmlElement)NodeMedia).GetAttribute("src");
+                            string soundfilename = src.Substring(src.LastIndexOf('\\') + 1);
                             // Every entry whose name is missing is dropped, including repeats of
                             // that name.
                             if (soundfilenotexist.Contains(soundfilename))
@@ -300,8 +300,8 @@ namespace windows_media_player播放列表编辑器
                     {
                         foreach (XmlElement node2 in node.FirstChild)
                         {
-                            string a = node2.GetAttribute("src");
-                            string soundfilename = a.Substring(a.LastIndexOf('\\') + 1);
+                            string src = node2.GetAttribute("src");
+                            string soundfilename = src.Substring(src.LastIndexOf('\\') + 1);
                             ALLsoundlist.Add(soundfilename);
                         }
                     }
@@ -381,8 +381,8 @@ namespace windows_media_player播放列表编辑器
                         List<XmlNode> WaitRemoveList = new List<XmlNode>();
                         foreach (XmlNode NodeMedia in NodeBody)
                         {
-                            string a = ((XmlElement)NodeMedia).GetAttribute("src");
-                            string soundfilename = a.Substring(a.LastIndexOf('\\') + 1);
+                            string src = ((XmlElement)NodeMedia).GetAttribute("src");
+                            string soundfilename = src.Substring(src.LastIndexOf('\\') + 1);
                             if (ALLsoundfilenotexist.Contains(soundfilename))
                             {
                                 WaitRemoveList.Add(NodeMedia);
