@@ -59,9 +59,7 @@ namespace windows_media_player播放列表编辑器
 
             // The settings path is made absolute because the profile API looks for a bare file
             // name in the Windows directory, not the working directory.
-            System.IO.DirectoryInfo loadpathfolder = new System.IO.DirectoryInfo(Directory.GetCurrentDirectory());
-
-            string loadpath = loadpathfolder.ToString();//当前配置文件路径
+            string loadpath = Directory.GetCurrentDirectory();//当前配置文件路径
 
 
             //加载配置文件,歌曲扩展名,
